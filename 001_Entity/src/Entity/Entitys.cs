@@ -98,6 +98,7 @@ namespace RalviZa.Entity
     /// 单个私信消息
     /// 
     [XmlRootAttribute("direct_message")]
+    [XmlType("direct_message")]
     public class DirectMsg
     {
         [XmlElement("id")]
