@@ -1,0 +1,10 @@
+namespace RalviZa.Task
+{
+    public class CreateFriendTask : FriendshipTask
+    {
+        public CreateFriendTask()
+            : base("friendships/create.xml")
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace RalviZa.Task
+{
+    public class DistoryFriendTask : FriendshipTask
+    {
+        public DistoryFriendTask()
+            : base("friendships/destroy.xml")
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace RalviZa.Task
+{
+    public class GetFollowersTask : UsersPageTask
+    {
+        public GetFollowersTask()
+            : base("statuses/followers.xml")
+        {
+        }
+    }
+}
