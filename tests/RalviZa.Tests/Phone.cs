@@ -143,20 +143,30 @@ namespace RalviZa.Tests
         /// <summary>Another client's call to the API, to arrange what the app then reads; returns the answer.</summary>
         protected XElement Api(string user, string path, params string[] form)
         {
-            HttpRequestMessage request = new HttpRequestMessage(form.Length == 0 ? HttpMethod.Get : HttpMethod.Post, Address + path);
-            request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":secret")));
-            if (form.Length > 0)
+            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+            for (int i = 0; i < form.Length; i += 2)
             {
-                List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-                for (int i = 0; i < form.Length; i += 2)
-                {
-                    fields.Add(new KeyValuePair<string, string>(form[i], form[i + 1]));
-                }
-                request.Content = new FormUrlEncodedContent(fields);
+                fields.Add(new KeyValuePair<string, string>(form[i], form[i + 1]));
             }
+            return Send(user, form.Length == 0 ? HttpMethod.Get : HttpMethod.Post, path, new FormUrlEncodedContent(fields));
+        }
+
+        private XElement Send(string user, HttpMethod method, string path, HttpContent content)
+        {
+            HttpRequestMessage request = new HttpRequestMessage(method, Address + path);
+            request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":secret")));
+            request.Content = method == HttpMethod.Get ? null : content;
             HttpResponseMessage response = s_client.SendAsync(request).Result;
             response.EnsureSuccessStatusCode();
             return XElement.Parse(response.Content.ReadAsStringAsync().Result);
+        }
+
+        protected XElement UploadPhoto(string user, byte[] photo, string text)
+        {
+            MultipartFormDataContent form = new MultipartFormDataContent();
+            form.Add(new ByteArrayContent(photo), "photo", "photo.jpg");
+            form.Add(new StringContent(text), "status");
+            return Send(user, HttpMethod.Post, "photos/upload.xml", form);
         }
 
         protected XElement PostStatus(string user, string text)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -50,18 +51,18 @@ namespace RalviZa.Task
         /// </summary>
         protected void Post(String account, String password, String path, params String[] parameters)
         {
-            MultipartFormDataContent form = new MultipartFormDataContent();
+            List<KeyValuePair<String, String>> form = new List<KeyValuePair<String, String>>();
             for (Int32 i = 0; i < parameters.Length; i += 2)
             {
                 if (parameters[i + 1] != null)
                 {
-                    form.Add(new StringContent(parameters[i + 1]), parameters[i]);
+                    form.Add(new KeyValuePair<String, String>(parameters[i], parameters[i + 1]));
                 }
             }
-            Post(account, password, path, form);
+            Post(account, password, path, new FormUrlEncodedContent(form));
         }
 
-        protected void Post(String account, String password, String path, MultipartFormDataContent form)
+        protected void Post(String account, String password, String path, HttpContent form)
         {
             Send(account, password, new HttpRequestMessage(HttpMethod.Post, ApiUrl + path) { Content = form });
         }
