@@ -140,6 +140,21 @@ namespace RalviZa.Tests
             Until(() => !vm.IsBusy);
         }
 
+        /// <summary>Types the text on the PublishStatus page and presses its send button.</summary>
+        protected void Publish(string text)
+        {
+            PublishStatusViewModel vm = ViewModel<PublishStatusViewModel>();
+            OnPhone(() => Named<System.Windows.Controls.TextBox>("textBox_Status").Text = text);
+            Click(0);
+            Until(() => !vm.IsBusy);
+        }
+
+        /// <summary>The user's newest status as the server holds it.</summary>
+        protected XElement Newest(string user)
+        {
+            return Api(user, "statuses/user_timeline.xml?count=1").Element("status");
+        }
+
         /// <summary>Another client's call to the API, to arrange what the app then reads; returns the answer.</summary>
         protected XElement Api(string user, string path, params string[] form)
         {

@@ -14,20 +14,6 @@ namespace RalviZa.Tests
 {
     public class PublishTests : Phone
     {
-        /// <summary>Types the text on the PublishStatus page and presses its send button.</summary>
-        private void Send(string text)
-        {
-            PublishStatusViewModel vm = ViewModel<PublishStatusViewModel>();
-            OnPhone(() => Named<TextBox>("textBox_Status").Text = text);
-            Click(0);
-            Until(() => !vm.IsBusy);
-        }
-
-        private XElement Newest(string user)
-        {
-            return Api(user, "statuses/user_timeline.xml?count=1").Element("status");
-        }
-
         [Fact]
         public void ANewStatusReachesTheServerAndTheTimeline()
         {
@@ -35,7 +21,7 @@ namespace RalviZa.Tests
             Select("pivoit_NewMsg", 0);
             Click(0);
 
-            Send("第一条");
+            Publish("第一条");
 
             Assert.IsType<StatusesPage>(Page);
             Assert.Equal("第一条", Newest("alice").Element("text").Value);
@@ -52,7 +38,7 @@ namespace RalviZa.Tests
             PhotoChooserTask.Photo = new byte[] { 9, 8, 7 };
 
             Click(1);
-            Send("看图");
+            Publish("看图");
 
             XElement status = Newest("alice");
             Assert.Equal("看图", status.Element("text").Value);
@@ -70,7 +56,7 @@ namespace RalviZa.Tests
 
             Click(0);
             Assert.False(((ApplicationBarIconButton)Page.ApplicationBar.Buttons[1]).IsEnabled);
-            Send("回复");
+            Publish("回复");
             XElement reply = Newest("alice");
             Assert.Equal("@bob 回复", reply.Element("text").Value);
             Assert.Equal(id, reply.Element("in_reply_to_status_id").Value);
@@ -78,25 +64,11 @@ namespace RalviZa.Tests
 
             Click(1);
             Assert.False(((ApplicationBarIconButton)Page.ApplicationBar.Buttons[1]).IsEnabled);
-            Send("转发");
+            Publish("转发");
             XElement repost = Newest("alice");
             Assert.Equal("转发 转@bob 原文", repost.Element("text").Value);
             Assert.Equal(id, repost.Element("repost_status_id").Value);
             Assert.Null(repost.Element("in_reply_to_status_id"));
-        }
-
-        [Fact]
-        public void TheReplyButtonOfAProfileMentionsTheUser()
-        {
-            SignIn();
-            Open("/UserInfo.xaml?userID=bob&userName=bob&following=False");
-
-            Click(1);
-            Assert.True(((ApplicationBarIconButton)Page.ApplicationBar.Buttons[1]).IsEnabled);
-            Send("你好");
-
-            Assert.IsType<UserInfo>(Page);
-            Assert.Equal("@bob 你好", Newest("alice").Element("text").Value);
         }
 
         [Fact]
@@ -105,8 +77,8 @@ namespace RalviZa.Tests
             SignIn();
             Click(0);
 
-            Send(" ");
-            Send(new string('长', 141));
+            Publish(" ");
+            Publish(new string('长', 141));
 
             Assert.Equal(new[] { "请输入内容", "内容过长" }, MessageBox.Shown);
             Assert.IsType<PublishStatus>(Page);
