@@ -336,7 +336,7 @@ namespace FanfouApi
         {
             return new XElement(name, new XElement("id", user.Id), new XElement("screen_name", user.Id),
                 new XElement("profile_image_url", m_address + "avatars/" + user.Id + ".jpg"),
-                new XElement("protected", user.Protected), new XElement("following", viewer.Following.Contains(user.Id)));
+                new XElement("following", viewer.Following.Contains(user.Id)));
         }
 
         private XElement StatusXml(StatusRecord post, Account viewer)

@@ -58,7 +58,7 @@ namespace Microsoft.Phone.Controls
             Stream xaml = app.GetManifestResourceStream(Path.GetFileName(parts[0]));
             if (xaml == null)
             {
-                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs(source));
+                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs());
                 return false;
             }
             string className = XDocument.Load(xaml).Root.Attribute(XamlLoader.X + "Class").Value;
@@ -103,7 +103,7 @@ namespace Microsoft.Phone.Controls
         private void Show(JournalEntry entry)
         {
             m_current = entry;
-            NavigationEventArgs e = new NavigationEventArgs(entry.Source, entry.Page);
+            NavigationEventArgs e = new NavigationEventArgs();
             Navigated?.Invoke(this, e);
             entry.Page.OnNavigatedTo(e);
         }

@@ -14,7 +14,6 @@ namespace System.Windows.Controls
 
     public class TextBlock : FrameworkElement
     {
-        public string Text { get; set; }
     }
 
     public class TextBox : FrameworkElement
