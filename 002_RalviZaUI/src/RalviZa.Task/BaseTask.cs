@@ -36,11 +36,13 @@ namespace RalviZa.Task
         protected void Get(String account, String password, String path, params String[] parameters)
         {
             StringBuilder url = new StringBuilder(ApiUrl + path);
+            String separator = "?";
             for (Int32 i = 0; i < parameters.Length; i += 2)
             {
                 if (parameters[i + 1] != null)
                 {
-                    url.Append(url.ToString().Contains("?") ? "&" : "?").Append(parameters[i]).Append("=").Append(Uri.EscapeDataString(parameters[i + 1]));
+                    url.Append(separator).Append(parameters[i]).Append("=").Append(Uri.EscapeDataString(parameters[i + 1]));
+                    separator = "&";
                 }
             }
             Send(account, password, new HttpRequestMessage(HttpMethod.Get, url.ToString()));
