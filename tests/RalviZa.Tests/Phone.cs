@@ -117,7 +117,7 @@ namespace RalviZa.Tests
         protected void Select(string pivotName, int index)
         {
             Pivot pivot = Named<Pivot>(pivotName);
-            dynamic vm = Page.DataContext ?? ((FrameworkElement)Page.FindName("LayoutRoot")).DataContext;
+            dynamic vm = ViewModel<object>();
             pivot.SelectedIndex = index;
             Run(vm, (System.Windows.Input.ICommand)vm.PivotSelectionChangedCommand, new CommandArg("Pivot", pivot));
         }
