@@ -78,7 +78,7 @@ namespace RalviZa.Task
             {
                 response = await Client.SendAsync(request).ConfigureAwait(false);
             }
-            catch (HttpRequestException)
+            catch (Exception e) when (e is HttpRequestException || e is OperationCanceledException)
             {
                 Raise(() => OnException?.Invoke(this, new TaskExceptionEventArgs(null)));
                 return;

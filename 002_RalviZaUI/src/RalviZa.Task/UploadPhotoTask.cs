@@ -12,6 +12,7 @@ namespace RalviZa.Task
     {
         public void ExcuteTask(String account, String password, Stream photo, String status)
         {
+            photo.Position = 0;
             MultipartFormDataContent form = new MultipartFormDataContent();
             form.Add(new StreamContent(photo), "photo", "photo.jpg");
             form.Add(new StringContent(status), "status");
