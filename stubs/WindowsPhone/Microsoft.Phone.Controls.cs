@@ -47,7 +47,7 @@ namespace Microsoft.Phone.Controls
 
         public object Content { get { return m_current == null ? null : m_current.Page; } }
 
-        public IEnumerable<JournalEntry> BackStack { get { return m_backStack; } }
+        public IEnumerable<JournalEntry> BackStack { get { return m_backStack.ToArray(); } }
 
         public bool CanGoBack { get { return m_backStack.Count > 0; } }
 

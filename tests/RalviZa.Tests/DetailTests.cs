@@ -62,6 +62,21 @@ namespace RalviZa.Tests
         }
 
         [Fact]
+        public void ReplyAndRepostDoNothingWhenTheStatusFailedToLoad()
+        {
+            SignIn();
+            Open("/ItemDetail.xaml?statusID=404");
+            StatusDetailViewModel vm = ViewModel<StatusDetailViewModel>();
+            Run(vm, vm.LoadStatusCommand);
+
+            Click(0);
+            Click(1);
+
+            Assert.Equal(new[] { "发生错误 Status:NotFound" }, MessageBox.Shown);
+            Assert.IsType<ItemDetail>(Page);
+        }
+
+        [Fact]
         public void CustomTransitionRunsItsStoryboardOnTheElement()
         {
             System.Windows.Media.Animation.Storyboard storyboard = new System.Windows.Media.Animation.Storyboard();

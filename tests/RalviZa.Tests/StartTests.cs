@@ -28,6 +28,18 @@ namespace RalviZa.Tests
         }
 
         [Fact]
+        public void SwitchingUserLeavesNoPageToGoBackTo()
+        {
+            SignIn();
+            Menu(0);
+            SignIn("bob");
+
+            Assert.IsType<StatusesPage>(Page);
+            Assert.Empty(Frame.BackStack);
+            Assert.Equal("bob", IsolatedStorageHelper.GetSetting("Account"));
+        }
+
+        [Fact]
         public void AWrongPasswordShowsTheErrorAndStaysOnTheLoginPage()
         {
             SignIn("alice", "wrong");

@@ -14,7 +14,7 @@ namespace RalviZa.Task
         /// <summary>
         /// 饭否API的地址
         /// </summary>
-        public static String ApiUrl = "http://api.fanfou.com/";
+        public static String ApiUrl = "https://api.fanfou.com/";
 
         protected static readonly HttpClient Client = new HttpClient();
     }
@@ -88,7 +88,20 @@ namespace RalviZa.Task
                 Raise(() => OnException?.Invoke(this, new TaskExceptionEventArgs(response)));
                 return;
             }
-            T result = Parse(await response.Content.ReadAsStreamAsync().ConfigureAwait(false));
+            T result;
+            try
+            {
+                result = Parse(await response.Content.ReadAsStreamAsync().ConfigureAwait(false));
+            }
+            catch (Exception)
+            {
+                Raise(() => OnException?.Invoke(this, new TaskExceptionEventArgs(null)));
+                return;
+            }
+            finally
+            {
+                response.Dispose();
+            }
             Raise(() => OnTaskComplated?.Invoke(this, new TaskEventArgs<T>(result, account, password)));
         }
 

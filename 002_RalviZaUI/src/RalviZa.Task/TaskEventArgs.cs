@@ -27,7 +27,7 @@ namespace RalviZa.Task
     }
 
     /// <summary>
-    /// 任务出错：服务器的回应，没有回应时为null
+    /// 任务出错：服务器的回应，没有回应或回应读不出时为null
     /// </summary>
     public class TaskExceptionEventArgs : EventArgs
     {

@@ -77,7 +77,7 @@ namespace RalviZa.UI.ViewModel
 
             m_repostStatusCommand = new DelegateCommand<CommandArg>((obj) =>
             {
-                if (!IsBusy)
+                if (!IsBusy && Content != null)
                 {
                     Dictionary<string, string> dic = new Dictionary<string, string>();
                     dic.Add("statusID", Content.Id);
@@ -90,7 +90,7 @@ namespace RalviZa.UI.ViewModel
 
             m_replyStatusCommand = new DelegateCommand<CommandArg>((obj) =>
             {
-                if (!IsBusy)
+                if (!IsBusy && Content != null)
                 {
                     Dictionary<string, string> dic = new Dictionary<string, string>();
                     dic.Add("statusID", Content.Id);

@@ -24,10 +24,10 @@ namespace RalviZa.UI
 
         protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
         {
-            base.OnNavigatedFrom(e);
+            base.OnNavigatedTo(e);
 
-            Stack<System.Windows.Navigation.JournalEntry> ss  = (Stack<System.Windows.Navigation.JournalEntry>)NavigationService.BackStack;
-            if (ss.Count == 1 && ss.First().Source.ToString() ==  "/Login.xaml")
+            IEnumerable<System.Windows.Navigation.JournalEntry> ss  = NavigationService.BackStack;
+            if (ss.Count() == 1 && ss.First().Source.ToString() ==  "/Login.xaml")
             {
                 NavigationService.RemoveBackEntry();
             }

@@ -27,6 +27,7 @@ namespace RalviZa.UI
         {
 
             _imageURI = new Uri(this.NavigationContext.QueryString["imageUrl"].ToString());
+            _bitMapImage.DownloadProgress -= new EventHandler<DownloadProgressEventArgs>(bitMapImage_DownloadProgress);
             _bitMapImage.DownloadProgress += new EventHandler<DownloadProgressEventArgs>(bitMapImage_DownloadProgress);
             _bitMapImage.UriSource = _imageURI;
             _image.Source = _bitMapImage;
@@ -165,7 +166,7 @@ namespace RalviZa.UI
             try
             {
                 MediaLibrary mediaLibrary = new MediaLibrary();
-                string fileName = DateTime.Now.ToString("yyyyMMddhhmmss") + ".jpg";
+                string fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
                 WriteableBitmap bitmap = new WriteableBitmap(_bitMapImage);
                 bitmap.SaveJpeg(ms, bitmap.PixelWidth, bitmap.PixelHeight, 0, 100);
                 ms.Seek(0, SeekOrigin.Begin);

@@ -175,7 +175,7 @@ namespace RalviZa.UI.ViewModel
                 task.OnException += new TaskExceptionEventHandler(getFollowersTask_OnException);
                 task.OnTaskComplated += new TaskEventHandler<Users>(getFollowersTask_OnTaskComplated);
                 task.OnTaskStarted += new EventHandler(getFollowersTask_OnTaskStarted);
-                task.ExcuteTask(IsolatedStorageHelper.GetSetting("Account").ToString(), IsolatedStorageHelper.GetSetting("Password").ToString(),UserID, m_followersPage++);
+                task.ExcuteTask(IsolatedStorageHelper.GetSetting("Account").ToString(), IsolatedStorageHelper.GetSetting("Password").ToString(),UserID, m_followersPage);
             }, (CommandArg obj) =>
             {
                 return !m_isLoadUserFollowersBusy;
@@ -187,7 +187,7 @@ namespace RalviZa.UI.ViewModel
                 task.OnException += new TaskExceptionEventHandler(getFriendsTask_OnException);
                 task.OnTaskComplated += new TaskEventHandler<Users>(getFriendsTask_OnTaskComplated);
                 task.OnTaskStarted += new EventHandler(getFriendsTask_OnTaskStarted);
-                task.ExcuteTask(IsolatedStorageHelper.GetSetting("Account").ToString(), IsolatedStorageHelper.GetSetting("Password").ToString(),UserID, m_friendsPage++);
+                task.ExcuteTask(IsolatedStorageHelper.GetSetting("Account").ToString(), IsolatedStorageHelper.GetSetting("Password").ToString(),UserID, m_friendsPage);
             }, (CommandArg obj) =>
             {
                 return !m_isLoadUserFriendsBusy;
@@ -291,6 +291,7 @@ namespace RalviZa.UI.ViewModel
                     m_friends.Add(new UserItemViewModel(item));
                 }
             }
+            m_friendsPage++;
 
             m_isLoadUserFriendsBusy = false;
             FirePropertyChanged(new PropertyChangedEventArgs("Friends"));
@@ -324,6 +325,7 @@ namespace RalviZa.UI.ViewModel
                     m_followers.Add(new UserItemViewModel(item));
                 }
             }
+            m_followersPage++;
             m_isLoadUserFollowersBusy = false;
             FirePropertyChanged(new PropertyChangedEventArgs("IsBusy"));
             FirePropertyChanged(new PropertyChangedEventArgs("Followers"));

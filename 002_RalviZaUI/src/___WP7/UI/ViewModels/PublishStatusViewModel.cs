@@ -127,6 +127,7 @@ namespace RalviZa.UI.ViewModel
         {
             if (e.TaskResult == TaskResult.OK)
             {
+                m_photo?.Dispose();
                 m_photo = e.ChosenPhoto;
             }
         }
@@ -139,6 +140,7 @@ namespace RalviZa.UI.ViewModel
         private void task_OnTaskComplated(Object sender, TaskEventArgs<Status> e)
         {
             IsBusy = false;
+            m_photo?.Dispose();
             PhoneApplicationFrame.GoBack();
         }
 

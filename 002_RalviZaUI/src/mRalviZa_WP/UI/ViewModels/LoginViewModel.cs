@@ -166,9 +166,10 @@ namespace RalviZa.UI.ViewModel
 
             this.IsBusy = false;
 
-            Stack<System.Windows.Navigation.JournalEntry> backStack = (Stack<System.Windows.Navigation.JournalEntry>)base.PhoneApplicationFrame.BackStack;
-
-            backStack.Clear();
+            while (base.PhoneApplicationFrame.CanGoBack)
+            {
+                base.PhoneApplicationFrame.RemoveBackEntry();
+            }
 
             PhoneApplicationFrame.Navigate(new Uri(m_navigationUrl, UriKind.Relative));
         }
