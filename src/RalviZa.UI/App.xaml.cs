@@ -10,7 +10,7 @@ namespace RalviZa.UI
 {
     public partial class App : Application
     {
-        private static Dictionary<string, object> GouableBuffer=new Dictionary<string,object>();
+        private static Dictionary<string, object> GlobalBuffer=new Dictionary<string,object>();
         /// <summary>
         /// Provides easy access to the root frame of the Phone Application.
         /// </summary>
@@ -18,24 +18,24 @@ namespace RalviZa.UI
         public PhoneApplicationFrame RootFrame { get; private set; }
 
 
-        public static object GetGouableBuffer(string key)
+        public static object GetGlobalBuffer(string key)
         {
-            if (GouableBuffer.ContainsKey(key))
+            if (GlobalBuffer.ContainsKey(key))
             {
-                return GouableBuffer[key];
+                return GlobalBuffer[key];
             }
             return null;
         }
 
-        public static void SetGouableBuffer(string key, object value)
+        public static void SetGlobalBuffer(string key, object value)
         {
-            if (GouableBuffer.ContainsKey(key))
+            if (GlobalBuffer.ContainsKey(key))
             {
-                GouableBuffer[key] = value;
+                GlobalBuffer[key] = value;
             }
             else
             {
-                GouableBuffer.Add(key,value);
+                GlobalBuffer.Add(key,value);
             }
         }
         /// <summary>

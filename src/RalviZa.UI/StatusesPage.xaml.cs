@@ -26,8 +26,8 @@ namespace RalviZa.UI
         {
             base.OnNavigatedTo(e);
 
-            IEnumerable<System.Windows.Navigation.JournalEntry> ss  = NavigationService.BackStack;
-            if (ss.Count() == 1 && ss.First().Source.ToString() ==  "/Login.xaml")
+            IEnumerable<System.Windows.Navigation.JournalEntry> backStack = NavigationService.BackStack;
+            if (backStack.Count() == 1 && backStack.First().Source.ToString() ==  "/Login.xaml")
             {
                 NavigationService.RemoveBackEntry();
             }

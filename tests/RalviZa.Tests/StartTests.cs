@@ -91,11 +91,11 @@ namespace RalviZa.Tests
             Assert.Same(App.RootFrame, App.RootVisual);
             Assert.Same(App.RootFrame, Application.Current.RootVisual);
 
-            App.SetGouableBuffer("status", 1);
-            App.SetGouableBuffer("status", 2);
+            App.SetGlobalBuffer("status", 1);
+            App.SetGlobalBuffer("status", 2);
 
-            Assert.Equal(2, App.GetGouableBuffer("status"));
-            Assert.Null(App.GetGouableBuffer("none"));
+            Assert.Equal(2, App.GetGlobalBuffer("status"));
+            Assert.Null(App.GetGlobalBuffer("none"));
         }
     }
 }

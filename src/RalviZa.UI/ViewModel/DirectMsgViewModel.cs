@@ -110,9 +110,9 @@ namespace RalviZa.UI.ViewModel
 
                         if (obj != null)
                         {
-                            bool args = (bool)obj.Value;
+                            bool loadMore = (bool)obj.Value;
 
-                            if (!args)
+                            if (!loadMore)
                             {
                                 if (m_recivedMsgs.Count > 0)
                                 {
@@ -163,9 +163,9 @@ namespace RalviZa.UI.ViewModel
 
                         if (obj != null)
                         {
-                            bool args = (bool)obj.Value;
+                            bool loadMore = (bool)obj.Value;
 
-                            if (!args)
+                            if (!loadMore)
                             {
                                 if (m_sentMsgs.Count > 0)
                                 {

@@ -103,7 +103,7 @@ namespace RalviZa.UI.ViewModel
                 }
             });
 
-            m_usrsClickCommand = new DelegateCommand<CommandArg>((obj) =>
+            m_userClickCommand = new DelegateCommand<CommandArg>((obj) =>
             {
                 string userid = Content.User.ID;
                 string userName = Content.User.ScreenName;
@@ -217,12 +217,12 @@ namespace RalviZa.UI.ViewModel
                 return m_goToReplyToStatus;
             }
         }
-        private DelegateCommand<CommandArg> m_usrsClickCommand;
+        private DelegateCommand<CommandArg> m_userClickCommand;
         public System.Windows.Input.ICommand UserClickCommand
         {
             get
             {
-                return m_usrsClickCommand;
+                return m_userClickCommand;
             }
         }
         private DelegateCommand<CommandArg> m_imageClickCommand;
