@@ -26,8 +26,7 @@ namespace RalviZa.UI
         {
             (this.DataContext as UserInfoViewMode).NavigationQueryString = NavigationContext.QueryString;
             base.OnNavigatedTo(e);
-            if ( ((String)IsolatedStorageHelper.GetSetting("UID")).ToString() ==
-                 ((String)NavigationContext.QueryString["userID"]).ToString())
+            if (IsolatedStorageHelper.GetSetting("UID").ToString() == NavigationContext.QueryString["userID"])
             {
                 (ApplicationBar.Buttons[2] as ApplicationBarIconButton).IsEnabled = false;
                 (ApplicationBar.Buttons[1] as ApplicationBarIconButton).IsEnabled = false;

@@ -207,10 +207,7 @@ namespace RalviZa.UI.ViewModel
 
             m_pivotSelectionChangedCommand = new DelegateCommand<CommandArg>((obj) =>
                 {
-                    Pivot pivot = (Pivot)obj.Value;
-                    int selIndex = pivot.SelectedIndex;
-
-                    switch (selIndex)
+                    switch (((Pivot)obj.Value).SelectedIndex)
                     {
                         case 0:
                             if (m_loadReceivedDirectMsgsCommand.CanExecute(null))

@@ -222,9 +222,7 @@ namespace RalviZa.UI.ViewModel
                 {
                     for (int i = 0; i < source.Count; i++)
                     {
-                        Status sourceStatus = source[i] as Status;
-
-                        targetList.Add(new StatusItemViewModel(sourceStatus));
+                        targetList.Add(new StatusItemViewModel(source[i]));
                     }
                 }
             }

@@ -88,8 +88,7 @@ namespace RalviZa.UI.ViewModel
             #region 文本改变响应
             m_textChangeCommand = new DelegateCommand<CommandArg>((obj) =>
             {
-                Int32 nInputLength = (Int32)obj.Value;
-                LastInputLength = MAX_LENGTH - nInputLength;
+                LastInputLength = MAX_LENGTH - (Int32)obj.Value;
                 FirePropertyChanged(new PropertyChangedEventArgs("LastInputLength"));
             });
             #endregion

@@ -105,12 +105,9 @@ namespace RalviZa.UI.ViewModel
 
             m_userClickCommand = new DelegateCommand<CommandArg>((obj) =>
             {
-                string userid = Content.User.ID;
-                string userName = Content.User.ScreenName;
-
                 Dictionary<string, string> dic = new Dictionary<string, string>();
-                dic.Add("userID", userid);
-                dic.Add("userName", userName);
+                dic.Add("userID", Content.User.ID);
+                dic.Add("userName", Content.User.ScreenName);
                 dic.Add("following", Content.User.Following.ToString());
 
                 string query = HttpUtility.URLQueryStringBuilder(dic);

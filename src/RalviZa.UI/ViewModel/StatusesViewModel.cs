@@ -149,8 +149,7 @@ namespace RalviZa.UI.ViewModel
             #region pivot选项改变callback
             m_pivotSelectionChangedCommand = new DelegateCommand<CommandArg>((obj) =>
             {
-                Int32 CurrentIndex = ((Pivot)obj.Value).SelectedIndex;
-                switch (CurrentIndex)
+                switch (((Pivot)obj.Value).SelectedIndex)
                 {
                     case 0://最新消息
                         if (m_loadNewStatusesCommand.CanExecute(null))
@@ -319,10 +318,9 @@ namespace RalviZa.UI.ViewModel
 
         private void getPublicStatusesTask_OnTaskComplated(Object sender, TaskEventArgs<Statuses> e)
         {
-            Statuses ss = e.Result;
             m_publicStatuses.Clear();
             FirePropertyChanged(new PropertyChangedEventArgs("PublicStatuses"));//清除之前的状态，否则界面会出异常
-            AddStatuses(m_publicStatuses, ss.Items);
+            AddStatuses(m_publicStatuses, e.Result.Items);
 
             m_isLoadPublicStatusesTaskBusy = false;
             FirePropertyChanged(new PropertyChangedEventArgs("PublicStatuses"));
@@ -343,8 +341,7 @@ namespace RalviZa.UI.ViewModel
 
         private void getNewStatusesTask_OnTaskComplated(Object sender, TaskEventArgs<Statuses> e)
         {
-            Statuses ss = e.Result;
-            AddStatuses(m_newStatuses, ss.Items);
+            AddStatuses(m_newStatuses, e.Result.Items);
 
             m_isLoadNewStatusesTaskBusy = false;
             FirePropertyChanged(new PropertyChangedEventArgs("NewStatuses"));
@@ -365,8 +362,7 @@ namespace RalviZa.UI.ViewModel
 
         private void getAboutMeStatusesTask_OnTaskComplated(Object sender, TaskEventArgs<Statuses> e)
         {
-            Statuses ss = e.Result;
-            AddStatuses(m_aboutMeStatuses, ss.Items);
+            AddStatuses(m_aboutMeStatuses, e.Result.Items);
 
             m_isLoadAboutMeStatusesTaskBusy = false;
             FirePropertyChanged(new PropertyChangedEventArgs("AboutMeStatuses"));
@@ -428,8 +424,7 @@ namespace RalviZa.UI.ViewModel
                 {
                     for (Int32 i = 0; i < source.Count; i++)
                     {
-                        Status s = source[i];
-                        targetList.Add(new StatusItemViewModel(s));
+                        targetList.Add(new StatusItemViewModel(source[i]));
                     }
                 }
             }
